@@ -165,9 +165,7 @@ public class GameController : MonoBehaviour
         // under "in1" to "in5". A missing key reads as 0, which grants slot 0.
         Levels[GameConstants.CurrentLevel].SetActive(true);
         i = GameConstants.CurrentWeapon;
-        // The bound uses <= weapons.Length, so a saved index equal to the array length is matched
-        // and indexes past the end.
-        for (int a = 0; a <= weapons.Length; a++)
+        for (int a = 0; a < weapons.Length; a++)
         {
             if (a == PlayerPrefs.GetInt("in1"))
             {
@@ -424,8 +422,7 @@ public class GameController : MonoBehaviour
     IEnumerator LevelFailed()
     {
         yield return new WaitForSeconds(1f);
-        // Uses kills1, unlike the win screen, which uses kills.
-        TotalKills1.text = GameConstants.kills1.ToString();
+        TotalKills1.text = GameConstants.kills.ToString();
         HeadShots1.text = GameConstants.Headshots.ToString();
         cashEarned1.text = (GameConstants.Headshots * 5).ToString();
         // The failure screen grants no cash or unlock. It only shows what would have been earned.
