@@ -11,5 +11,5 @@ public class WeaponBehavior : MonoBehaviour
 
 public class FPSPlayer : MonoBehaviour
 {
-    public float hitPoints = 100f;
+    public float hitPoints;
 }

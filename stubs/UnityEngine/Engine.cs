@@ -61,7 +61,7 @@ namespace UnityEngine
     {
         public Vector3 position;
         public Vector3 eulerAngles;
-        public void Rotate(Vector3 eulers) => eulerAngles = eulerAngles + eulers;
+        public void Rotate(Vector3 eulers) => eulerAngles += eulers;
     }
 
     public class MonoBehaviour : Component
