@@ -315,9 +315,10 @@ public class GameController : MonoBehaviour
         PlayerPrefs.SetInt("Cash", PlayerPrefs.GetInt("Cash") + GameConstants.Headshots * 5);
         PlayerPrefs.SetInt("Coins", PlayerPrefs.GetInt("Coins") + 50);
 
-        // Saves the index of the next level to unlock, which is always the current index in the
-        // mode plus 1. UI.Start unlocks every button up to and including that value.
-        if (GameConstants.CurrentLevel <= 9)
+        // Saves the index of the next level to unlock, which is the current index in the mode plus
+        // 1, unless a higher one is saved already. UI.Start unlocks every button up to and
+        // including that value.
+        if (GameConstants.CurrentLevel <= 9 && PlayerPrefs.GetInt("Wavesunlock") <= GameConstants.CurrentLevel)
         {
             if(GameConstants.CurrentLevel == 0)
             {
@@ -361,7 +362,7 @@ public class GameController : MonoBehaviour
             }
             
         }
-        else if (GameConstants.CurrentLevel > 9)
+        else if (GameConstants.CurrentLevel > 9 && PlayerPrefs.GetInt("FindUnlock") <= GameConstants.CurrentLevel - 10)
         {
             if(GameConstants.CurrentLevel == 10)
             {
@@ -478,8 +479,11 @@ public class GameController : MonoBehaviour
     {
         yield return new WaitForSeconds(2f);
         // Advances to the next level index and reloads the same scene, so Start sets up the new
-        // level. Next after level 19 goes past the end of the arrays.
-        GameConstants.CurrentLevel++;
+        // level. Next after the last level, 19, sets that level up again.
+        if (GameConstants.CurrentLevel < 19)
+        {
+            GameConstants.CurrentLevel++;
+        }
         SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
     }
 

@@ -204,12 +204,19 @@ public class JobTests
     }
 
     [Fact]
-    public void WaveWinUnlocksTheNextWaveLevel()
+    public void WaveWinUnlocksTheNextWaveLevelAndReplaysKeepProgress()
     {
         Play(4);
         Run("LeveleCom", "wait 2");
         Assert.True(Game.LevelCom.activeSelf);
         Assert.Equal((5, 0, 50), (PlayerPrefs.GetInt("Wavesunlock"), PlayerPrefs.GetInt("FindUnlock"), PlayerPrefs.GetInt("Coins")));
+        Run("pref FindUnlock 6");
+        foreach (int earlier in new[] { 2, 13 })
+        {
+            Play(earlier);
+            Run("LeveleCom", "wait 2");
+        }
+        Assert.Equal((5, 6), (PlayerPrefs.GetInt("Wavesunlock"), PlayerPrefs.GetInt("FindUnlock")));
     }
 
     [Fact]
@@ -277,5 +284,8 @@ public class JobTests
         Run("wait 2");
         Assert.Equal((12, 6), (GameConstants.CurrentLevel, GameConstants.enmiesleft));
         Assert.True(Game.Levels[12].activeSelf && !Game.Levels[11].activeSelf);
+        Play(19);
+        Run("Next", "wait 2");
+        Assert.True(GameConstants.CurrentLevel == 19 && Game.Levels[19].activeSelf);
     }
 }
