@@ -249,8 +249,7 @@ public class GameController : MonoBehaviour
             // For example, 130.4 seconds left gives min 2 and sec 10, shown as "02 : 10".
             int sec = (int)(Timing % 60);
             int min = (int)(Timing / 60);
-            string timeString = string.Format("{0:00} : {1:00}", min, sec);
-            timeLevel.text = timeString;
+            timeLevel.text = string.Format("{0:00} : {1:00}", min, sec);
         }
     }
     /// <summary>
@@ -265,32 +264,32 @@ public class GameController : MonoBehaviour
             if (a == PlayerPrefs.GetInt("in1"))
             {
 
-                weapons[a].GetComponent<WeaponBehavior>().damage = (100) * PlayerPrefs.GetFloat("A2");
-                weapons[a].GetComponent<WeaponBehavior>().reloadTime = (5f) * PlayerPrefs.GetFloat("D2");
+                weapons[a].GetComponent<WeaponBehavior>().damage = 100 * PlayerPrefs.GetFloat("A2");
+                weapons[a].GetComponent<WeaponBehavior>().reloadTime = 5f * PlayerPrefs.GetFloat("D2");
                 weapons[a].GetComponent<WeaponBehavior>().kickUp = 10f * PlayerPrefs.GetFloat("Rl2");
 
             }
             if (a == PlayerPrefs.GetInt("in2"))
             {
-                weapons[a].GetComponent<WeaponBehavior>().damage = (100) * PlayerPrefs.GetFloat("A3");
+                weapons[a].GetComponent<WeaponBehavior>().damage = 100 * PlayerPrefs.GetFloat("A3");
                 weapons[a].GetComponent<WeaponBehavior>().reloadTime = 5f * PlayerPrefs.GetFloat("D3");
                 weapons[a].GetComponent<WeaponBehavior>().kickUp = 10f * PlayerPrefs.GetFloat("Rl3");
             }
             if (a == PlayerPrefs.GetInt("in3"))
             {
-                weapons[a].GetComponent<WeaponBehavior>().damage = (100) * PlayerPrefs.GetFloat("A4");
+                weapons[a].GetComponent<WeaponBehavior>().damage = 100 * PlayerPrefs.GetFloat("A4");
                 weapons[a].GetComponent<WeaponBehavior>().reloadTime = 5f * PlayerPrefs.GetFloat("D4");
                 weapons[a].GetComponent<WeaponBehavior>().kickUp = 10f * PlayerPrefs.GetFloat("Rl4");
             }
             if (a == PlayerPrefs.GetInt("in4"))
             {
-                weapons[a].GetComponent<WeaponBehavior>().damage = (100) * PlayerPrefs.GetFloat("A5");
+                weapons[a].GetComponent<WeaponBehavior>().damage = 100 * PlayerPrefs.GetFloat("A5");
                 weapons[a].GetComponent<WeaponBehavior>().reloadTime = 5f * PlayerPrefs.GetFloat("D5");
                 weapons[a].GetComponent<WeaponBehavior>().kickUp = 10f * PlayerPrefs.GetFloat("Rl5");
             }
             if (a == PlayerPrefs.GetInt("in5"))
             {
-                weapons[a].GetComponent<WeaponBehavior>().damage = (100) * PlayerPrefs.GetFloat("A6");
+                weapons[a].GetComponent<WeaponBehavior>().damage = 100 * PlayerPrefs.GetFloat("A6");
                 weapons[a].GetComponent<WeaponBehavior>().reloadTime = 5f * PlayerPrefs.GetFloat("D6");
                 weapons[a].GetComponent<WeaponBehavior>().kickUp = 10f * PlayerPrefs.GetFloat("Rl6");
             }
