@@ -6,13 +6,13 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>The jobs of shared/jobs.md, through the example's scenes and commands. The tests share
+/// <summary>What the game does, through the example's scenes and commands. The tests share
 /// static state, so xunit runs them one at a time (one class) and each clears it first.</summary>
-public class JobTests
+public class GameTests
 {
     readonly StringWriter console = new StringWriter();
 
-    public JobTests()
+    public GameTests()
     {
         PlayerPrefs.DeleteAll();
         GameConstants.CurrentLevel = GameConstants.kills = GameConstants.Headshots = GameConstants.enmiesleft = 0;
